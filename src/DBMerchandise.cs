@@ -7,7 +7,7 @@ namespace TalviVex
 {
 	public class DBMerchandise
 	{
-		private OleDbConnection myConnection = new OleDbConnection("Provider=Microsoft.Jet.Oledb.4.0;Jet OLEDB:Database Password=DB_PASSWORD_PLACEHOLDER;Data Source=Server.mdb"); 
+		private OleDbConnection myConnection = new OleDbConnection("Provider=Microsoft.Jet.Oledb.4.0;Jet OLEDB:Database Password=DB_PASSWORD_PLACEHOLDER;Data Source=TalviVex.DLL"); 
 		private OleDbDataAdapter myDA;
 		private OleDbCommand myCommand;
 		private OleDbDataReader myReader;

@@ -288,6 +288,7 @@ namespace TalviVex
 					form.txtUsersName.Text=db.UserName.ToString();
 					form.UserID=TxtUserName.Text;
 					form.Closed += new EventHandler(this.obj_Closed);
+					form.isExpire = true;
 					form.Show();
 				}
 				else

@@ -254,7 +254,7 @@ namespace TalviVex
 			this.銷售時間.Format = "yyyy年MM月dd日 HH:mm:ss";
 			this.銷售時間.FormatInfo = null;
 			this.銷售時間.HeaderText = "銷售時間";
-			this.銷售時間.MappingName = "InDate1";
+			this.銷售時間.MappingName = "InDate";
 			this.銷售時間.Width = 99;
 			// 
 			// label1
@@ -386,6 +386,7 @@ namespace TalviVex
 				int Num1=0;
 				double Sum1=0;
 				double GP=0;
+				this.txtDate.Text="";
 
 				// Values go through ToString and back so they can be poured into the typed
 				// columns; a null field becomes an empty string and makes the int or double parse
@@ -404,8 +405,7 @@ namespace TalviVex
 					Num1=Num1+int.Parse(dsSales.Tables[0].Rows[i]["InNum"].ToString());
 					Sum1=Sum1+double.Parse(dsSales.Tables[0].Rows[i]["AllSum"].ToString());
 					GP=GP+double.Parse(dsSales.Tables[0].Rows[i]["GP"].ToString());
-					// The sale time shown is taken from the last row; with no rows the previous
-					// order's time stays on screen.
+					// The sale time shown is taken from the last row; with no rows it is left blank.
 					this.txtDate.Text=DateTime.Parse(dsSales.Tables[0].Rows[i]["InDate"].ToString()).ToString("yyyy年MM月dd日 HH:mm:ss");
 				}
 				//绑定数据集

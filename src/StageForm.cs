@@ -174,9 +174,6 @@ namespace TalviVex {
 			this.DGSales.Name = "DGSales";
 			this.DGSales.Size = new System.Drawing.Size(584, 307);
 			this.DGSales.TabIndex = 2;
-			this.DGSales.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {
-																								 this.dataGridTableStyle1,
-																								 this.dataGridTableStyle3});
 			this.DGSales.Click += new System.EventHandler(this.DGSales_Click);
 			this.DGSales.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.DGSales_KeyPress);
 			this.DGSales.CurrentCellChanged += new System.EventHandler(this.DGSales_CurrentCellChanged);
@@ -252,6 +249,10 @@ namespace TalviVex {
 			this.dataGridTableStyle3.HeaderForeColor = System.Drawing.SystemColors.ControlText;
 			this.dataGridTableStyle3.MappingName = "Salesing";
 			this.dataGridTableStyle3.RowHeadersVisible = false;
+			// Added once both mapping names are set: Mono refuses two styles with one (empty) name.
+			this.DGSales.TableStyles.AddRange(new System.Windows.Forms.DataGridTableStyle[] {
+																								 this.dataGridTableStyle1,
+																								 this.dataGridTableStyle3});
 			// 
 			// dataGridTextBoxColumn1
 			// 
@@ -1570,13 +1571,13 @@ namespace TalviVex {
 			i++;
 			// The three amounts are read back from the on-screen boxes. They must hold numbers
 			// when printing, or double.Parse throws.
-			da = double.Parse(this.txtGivePrice.Text);
+			da = double.Parse(this.txtSumPrice.Text);
 			e.Graphics.DrawString("應付金額："+da.ToString("0.00"),
 				fontnomal,Brushes.Black,e.MarginBounds.Left+530-left,
 				i*15+65+extray,new StringFormat());
 			i++;
-			da = double.Parse(this.txtSumPrice.Text);
-			e.Graphics.DrawString("找回金額："+da.ToString("0.00"),
+			da = double.Parse(this.txtGivePrice.Text);
+			e.Graphics.DrawString("付款金額："+da.ToString("0.00"),
 				fontnomal,Brushes.Black,e.MarginBounds.Left+530-left,
 				i*15+65+extray,new StringFormat());
 			e.Graphics.DrawString("請保留此收據以便退換核對",
@@ -2126,7 +2127,9 @@ namespace TalviVex {
 					this.CRI=-1;
 				}
 			}
-			this.DGSales.CurrentRowIndex=i;
+			// An empty grid has no row to return to (Mono throws where .NET ignores it).
+			if(DGSales.VisibleRowCount>0)
+				this.DGSales.CurrentRowIndex=i;
 			UpdateNum(sender,e);
 		}
 
