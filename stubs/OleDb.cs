@@ -32,6 +32,7 @@ namespace System.Data.OleDb
 	{
 		private string dataSource = "";
 		internal SqliteConnection Inner;
+		internal List<IDisposable> Opened = new List<IDisposable>();
 
 		public OleDbConnection(string connectionString)
 		{
@@ -52,6 +53,11 @@ namespace System.Data.OleDb
 
 		public void Close()
 		{
+			// As Jet does, closing the connection closes the readers still open on it (with
+			// their commands, or SQLite keeps the file open).
+			foreach(IDisposable opened in Opened)
+				opened.Dispose();
+			Opened.Clear();
 			if(Inner != null)
 				Inner.Close();
 			Inner = null;
@@ -112,12 +118,17 @@ namespace System.Data.OleDb
 
 		public OleDbDataReader ExecuteReader()
 		{
-			return OleDbException.Run(() => new OleDbDataReader(Build().ExecuteReader()));
+			SqliteCommand cmd = Build();
+			SqliteDataReader reader = OleDbException.Run(() => cmd.ExecuteReader());
+			connection.Opened.Add(reader);
+			connection.Opened.Add(cmd);
+			return new OleDbDataReader(reader);
 		}
 
 		public int ExecuteNonQuery()
 		{
-			return OleDbException.Run(() => Build().ExecuteNonQuery());
+			using(SqliteCommand cmd = Build())
+				return OleDbException.Run(() => cmd.ExecuteNonQuery());
 		}
 	}
 
