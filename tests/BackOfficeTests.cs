@@ -121,6 +121,17 @@ namespace TalviVex.Tests
 			Assert.Equal(0, Get<DataSet>(main, "dsMerchandise").Tables[0].Rows.Count);
 		}
 
+		[Fact]
+		public void RegistrationOpensGetKeyAndWithoutAKeyTheTrialStays()
+		{
+			MainForm trial = new MainForm { isExpire = true };
+			trial.Show();
+			Form opened = null;
+			Dialogs(() => Call(trial, "btnReg_Click", null, EventArgs.Empty), f => { opened = f; f.Close(); });
+			Assert.IsType<GetKey>(opened);
+			Assert.Equal("MRetail 零售寶 v1.0 後臺管理系統 試用版", trial.Text);
+		}
+
 		private string AddClerk()
 		{
 			string answer = null;

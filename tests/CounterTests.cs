@@ -101,6 +101,21 @@ namespace TalviVex.Tests
 		}
 
 		[Fact]
+		public void FunctionKeysOpenTheLookUpsAndEscClosesAnEmptySaleWhenConfirmed()
+		{
+			Form opened = null;
+			Dialogs(() => Press(stage, "txtBarCode_KeyDown", Keys.F1), f => { opened = f; f.Close(); });
+			Assert.IsType<SelectForm>(opened);
+			Dialogs(() => Press(stage, "txtBarCode_KeyDown", Keys.F2), f => { opened = f; f.Close(); });
+			Assert.IsType<SalesHistoryForm>(opened);
+
+			Assert.Equal(new[] { "確認: 您確定要退出當前窗口吗？" }, Dialogs(() => Type(stage, "txtBarCode_KeyPress", (char)27), reply: m => DialogResult.No));
+			Assert.True(stage.Visible);
+			Dialogs(() => Type(stage, "txtBarCode_KeyPress", (char)27));
+			Assert.Empty(Application.OpenForms);
+		}
+
+		[Fact]
 		public void RecentReceiptsOpenTheSalesHistoryWithTheirTotals()
 		{
 			Sql("insert into Sales(SalesCode,Account,BarCode,MerchandiseName,InNum,OutPrice,AllSum,GP,InDate) values('R1','admin','6901001','可口可樂',2,3.5,7,3,'2026-12-01 10:20:30')");
