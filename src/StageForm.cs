@@ -1260,6 +1260,8 @@ namespace TalviVex {
 				allsum1 = s*op;
 				this.DGSales[DGSales.CurrentCell.RowNumber,1] = s.ToString();
 				this.DGSales[DGSales.CurrentCell.RowNumber,3] = allsum1.ToString();
+				// Mono's DataGrid does not redraw cells set by index, as .NET's does.
+				this.DGSales.Invalidate();
 				allsum1 = allsum1+allsum;
 				this.txtSumPrice.Text = allsum1.ToString();
 				this.txtSumPrice2.Text = txtSumPrice.Text;//改變標簽上的值
@@ -1343,6 +1345,8 @@ namespace TalviVex {
 					allsum1 = s*op;
 					this.DGSales[i,1] = s.ToString();
 					this.DGSales[i,3] = allsum1.ToString();
+					// Mono's DataGrid does not redraw cells set by index, as .NET's does.
+					this.DGSales.Invalidate();
 					allsum1 = allsum1+allsum;
 					this.txtSumPrice.Text = allsum1.ToString();
 					this.txtSumPrice2.Text = txtSumPrice.Text;//改變標簽上的值
