@@ -876,6 +876,8 @@ namespace TalviVex {
 						// Stocks holds the stock on hand when the item was scanned, for display
 						// only. It is not read back when the sale is saved.
 						dr["Stocks"] = myReader["Stock"].ToString();
+						// Mono's DataGrid locks its current row when the first row is added while it is bound.
+						if(dt.Rows.Count==0) DGSales.DataSource = null;
 						dt.Rows.Add(dr);
 					}
 					txtSumPrice.Text = sp.ToString();
@@ -963,6 +965,8 @@ namespace TalviVex {
 				//添加到訂單號明細表
 				dr1 = dt1.NewRow();
 				dr1["SalesID"]=this.txtSalesID.Text;
+				// Mono's DataGrid locks its current row when the first row is added while it is bound.
+				if(dt1.Rows.Count==0) DGDD.DataSource = null;
 				dt1.Rows.Add(dr1);
 				DataView dv=ds1.Tables[0].DefaultView;
 				dv.Sort="SalesID desc";

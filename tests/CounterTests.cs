@@ -84,6 +84,7 @@ namespace TalviVex.Tests
 		{
 			Scan("6901001");
 			Scan("6902002");
+			Press(stage, "txtBarCode_KeyDown", Keys.Down);
 
 			Dialogs(() => Type(stage, "txtBarCode_KeyPress", '*'), f =>
 			{
@@ -92,12 +93,13 @@ namespace TalviVex.Tests
 				edit.txtNews.Text = "4";
 				Call(edit, "btnOk_Click", null, EventArgs.Empty);
 			});
-			Assert.Equal(4, Sale.Rows[0]["Stock"]);
-			Assert.Equal("24", Field<Label>("txtSumPrice").Text);
+			Assert.Equal(4, Sale.Rows[1]["Stock"]);
+			Assert.Equal("43.5", Field<Label>("txtSumPrice").Text);
 
+			Press(stage, "txtBarCode_KeyDown", Keys.Up);
 			Assert.Equal(new[] { "確認: 貨物名稱：可口可樂\n您確定要刪除當前記錄嗎？" }, Dialogs(() => Press(stage, "txtBarCode_KeyDown", Keys.Delete)));
 			Assert.Equal("6902002", Assert.Single(Sale.Rows.Cast<DataRow>())["BarCode"]);
-			Assert.Equal("10", Field<Label>("txtSumPrice").Text);
+			Assert.Equal("40", Field<Label>("txtSumPrice").Text);
 		}
 
 		[Fact]
