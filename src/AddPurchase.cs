@@ -524,8 +524,9 @@ public class AddPurchase : Form
 										// Weighted average over every purchase row for this bar
 										// code, including the row just inserted. For example,
 										// earlier rows totalling 20.00 for 10 units plus a new 5
-										// units at 4.00 give (20 + 20) / (10 + 5) = 2.67.
-										double AveragePrice = AllMoney / AllQuantity;
+										// units at 4.00 give (20 + 20) / (10 + 5) = 2.67. With no
+										// units at all, the entered price is the cost.
+										double AveragePrice = AllQuantity == 0 ? double.Parse(Inprice) : AllMoney / AllQuantity;
 										Inprice = AveragePrice.ToString();
 										this.lblInPrice.Text = double.Parse(Inprice).ToString("0.00");
 										this.myConnection.Close();
@@ -564,6 +565,10 @@ public class AddPurchase : Form
 									}
 								}
 								catch (OleDbException alterr)
+								{
+									MessageBox.Show("采購失敗！\n" + alterr.Message, "提示");
+								}
+								catch (FormatException alterr)
 								{
 									MessageBox.Show("采購失敗！\n" + alterr.Message, "提示");
 								}

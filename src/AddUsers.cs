@@ -373,7 +373,7 @@ namespace TalviVex
 				MessageBox.Show("賬號不能為空！","提示");
 			else
 			{
-				string Account=TxtAccount.Text;
+				string Account=TxtAccount.Text.ToString().Replace("'","‘");
 				if(TxtUserName.Text=="")
 					MessageBox.Show("用戶全名不能為空！","提示");
 				else

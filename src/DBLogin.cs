@@ -30,8 +30,8 @@ namespace TalviVex
 				myConnection.Open();
 				string sql = "select * from Users where Account=? and UserPassword=?";
 				myCommand = new OleDbCommand(sql,myConnection);
-				myCommand.Parameters.Add(new OleDbParameter("@Account", user.ToString().Replace("'","’")));
-				myCommand.Parameters.Add(new OleDbParameter("@UserPassword", pwd.ToString().Replace("'","’")));
+				myCommand.Parameters.Add(new OleDbParameter("@Account", user.ToString().Replace("'","‘")));
+				myCommand.Parameters.Add(new OleDbParameter("@UserPassword", pwd.ToString().Replace("'","‘")));
 				myReader = myCommand.ExecuteReader();
 				if(myReader.Read())
 				{

@@ -22,12 +22,12 @@ namespace TalviVex
             try
             {
             RegistryKey HKLM = Registry.LocalMachine;
-            RegistryKey Software = HKLM.OpenSubKey("SOFTWARE",true); 
+            RegistryKey Software = HKLM.OpenSubKey("SOFTWARE"); 
             // The existence check keeps a missing value from reaching ToString. Any failure leaves
             // the result as an empty string, so callers cannot tell "absent" from "unreadable".
             if(IsRegeditExit(strPath,key))
             {
-            RegistryKey aimdir = Software.OpenSubKey(strPath, true);
+            RegistryKey aimdir = Software.OpenSubKey(strPath);
             registData = aimdir.GetValue(key).ToString();
             }
             }
@@ -93,8 +93,8 @@ namespace TalviVex
             {
                 string[] name;
                 RegistryKey HKLM = Registry.LocalMachine;
-                RegistryKey Software = HKLM.OpenSubKey("SOFTWARE",true);  //打开该路径下保存的数据信息
-                RegistryKey aimdir = Software.OpenSubKey(strPath, true);
+                RegistryKey Software = HKLM.OpenSubKey("SOFTWARE");  //打开该路径下保存的数据信息
+                RegistryKey aimdir = Software.OpenSubKey(strPath);
                 if (aimdir != null)
                 {
                     // Names are compared with ordinal, case-sensitive equality. A missing strPath

@@ -477,12 +477,14 @@ namespace TalviVex
 		}
 
 		/// <summary>
-		/// Every key release re-runs the exact-match sales query with the whole box text, so arrow
-		/// keys and Escape also trigger a reload; an empty box finds no rows and blanks the grid.
+		/// Every key release except the Up and Down arrows, which move the row, re-runs the
+		/// exact-match sales query with the whole box text, so Escape also triggers a reload; an
+		/// empty box finds no rows and blanks the grid.
 		/// </summary>
 		private void txtCheckData_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
-			CheckSales(this.txtCheckData.Text.ToString());		
+			if(e.KeyValue!=38 && e.KeyValue!=40)
+				CheckSales(this.txtCheckData.Text.ToString());		
 		}
 
 	}

@@ -752,7 +752,7 @@ namespace TalviVex {
 			//構造訂單號表
 			dt1 = new DataTable("DDing");			
 			dt1.Columns.Add("SalesID",System.Type.GetType("System.String"));
-			dt1.PrimaryKey=new DataColumn[]{dt.Columns["SalesID"]};
+			dt1.PrimaryKey=new DataColumn[]{dt1.Columns["SalesID"]};
 			ds1.Tables.Add(dt1);
 
 			this.txtBarCode.Focus();
@@ -1433,13 +1433,13 @@ namespace TalviVex {
 			int y6=0;
 
 			int rows=dt.Rows.Count;
-			// Page total is the row count divided by 18, plus one. For example, 5 rows give 1 page
-			// and 20 rows give 2.
-			float frows=float.Parse(rows.ToString())/18;
-			rows = rows/18;
-			if(frows>=rows)
+			// Page total is the row count divided by 17, the items a page holds, rounded up. For
+			// example, 5 rows give 1 page and 35 rows give 3.
+			float frows=float.Parse(rows.ToString())/17;
+			rows = rows/17;
+			if(frows>rows)
 				rows = rows+1;
-			//一頁紙設置18行貨物,超出則再構造
+			//一頁紙設置17行貨物,超出則再構造
 			double sumnum = 0;
 			foreach(DataRow dr in dt.Rows)
 			{
@@ -1679,11 +1679,11 @@ namespace TalviVex {
 			{
 				myConnection.Close();
 			}
-			//一頁紙設置18行貨物,超出則再構造
+			//一頁紙設置17行貨物,超出則再構造
 			int rows=Se.Tables[0].Rows.Count;
-			float frows=float.Parse(rows.ToString())/18;
-			rows = rows/18;
-			if(frows>=rows)
+			float frows=float.Parse(rows.ToString())/17;
+			rows = rows/17;
+			if(frows>rows)
 				rows = rows+1;
 			double sumnum1 = 0;
 			foreach(DataRow dr in Se.Tables[0].Rows)

@@ -48,12 +48,19 @@ namespace TalviVex.Tests
 				Assert.Equal("可口可樂", form.txtName.Text);
 				Assert.Equal("3.5", form.txtOutPrice.Text);
 				Assert.Equal("0.00", form.lblInPrice.Text);
+				Purchase(form, "2.00", "0");
+				Assert.Equal("2.00", form.lblInPrice.Text);
 				Purchase(form, "2.00", "10");
 				Purchase(form, "4.00", "5");
 				Assert.Equal("2.67", form.lblInPrice.Text);
+				// Text pasted past the key filter.
+				Get<TextBox>(form, "txtInprice").Text = "abc";
+				Get<TextBox>(form, "txtQuantity").Text = "1";
+				Assert.StartsWith("提示: 采購失敗！", Dialogs(() => Type(form, "txtQuantity_KeyPress", '\r')).Last());
 				form.Close();
 			});
 
+			Assert.Equal(3L, Sql("select count(*) from Purchase"));
 			Assert.Equal(115L, Sql("select Stock from Merchandise"));
 			Assert.Equal(2.67, (double)Sql("select InPrice from Merchandise"), 2);
 			Assert.Equal(115L, Goods("").Rows[0]["Stock"]);
@@ -169,12 +176,14 @@ namespace TalviVex.Tests
 				Assert.Equal("營業員", form.cboRole.Text);
 				Assert.False(form.cbState.Checked);
 				form.TxtUserName.Text = "王店員";
+				form.TxtPassword.Text = "p'w";
 				form.cbState.Checked = true;
 				Assert.Equal(new[] { "提示: 修改成功！" }, Dialogs(() => Call(form, "btnOk_Click", null, EventArgs.Empty)));
 			});
 			DataRow clerk = Users().Rows[1];
 			Assert.Equal("王店員", clerk["UserName"]);
 			Assert.Equal("1", clerk["State"]);
+			Assert.True(new DBLogin().Check_Login("clerk", "p'w"));
 		}
 	}
 }

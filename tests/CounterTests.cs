@@ -135,6 +135,10 @@ namespace TalviVex.Tests
 
 			SalesHistoryForm history = new SalesHistoryForm();
 			Assert.Equal(2, history.CheckSales("R1"));
+			history.Show();
+			Press(history, "txtCheckData_KeyDown", Keys.Down);
+			Press(history, "txtCheckData_KeyUp", Keys.Down);
+			Assert.Equal(1, Get<DataGrid>(history, "DGMerchandise").CurrentRowIndex);
 			Assert.Equal(0, history.CheckSales("R9"));
 			Assert.Equal("0", Get<Label>(history, "txtNum").Text);
 			Assert.Equal("", Get<Label>(history, "txtDate").Text);
