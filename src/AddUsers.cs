@@ -22,7 +22,7 @@ namespace TalviVex
 		public System.Windows.Forms.ComboBox cboRole;
 		private OleDbConnection myConnection=new OleDbConnection("Provider=Microsoft.Jet.Oledb.4.0;Jet OLEDB:Database Password=<database-password>;Data Source=TalviVex.DLL");
 
-		public bool FYJ=false;
+		public bool isEdit=false;
 		public string Users_BID=null;
 		private System.Data.OleDb.OleDbCommand myCommand;
 		private System.Data.OleDb.OleDbDataReader myReader;
@@ -287,7 +287,7 @@ namespace TalviVex
 				State="1";
 			else
 				State="0";
-			if(FYJ)
+			if(isEdit)
 			{
 				try
 				{
@@ -394,7 +394,7 @@ namespace TalviVex
 								State="1";
 							else
 								State="0";
-							if(FYJ)
+							if(isEdit)
 							{
 								try
 								{
@@ -412,7 +412,7 @@ namespace TalviVex
 									{
 										MessageBox.Show("修改成功！","提示");
 										TxtAccount.Enabled=true;
-										FYJ=false;
+										isEdit=false;
 										TxtAccount.Text="";
 										TxtUserName.Text="";
 										TxtPassword.Text="";

@@ -501,7 +501,7 @@ namespace TalviVex
 			if(row == null)
 				return;
 			AddUsers au = new AddUsers();
-			au.FYJ = true;
+			au.isEdit = true;
 			au.Users_BID = row["BID"].ToString();
 			au.TxtAccount.Text = row["Account"].ToString();
 			au.TxtAccount.Enabled = false;

@@ -145,7 +145,7 @@ namespace TalviVex.Tests
 			Dialogs(() => Call(main, "btnAddUser_Click", null, EventArgs.Empty), f =>
 			{
 				AddUsers form = (AddUsers)f;
-				Assert.False(form.FYJ);
+				Assert.False(form.isEdit);
 				form.TxtAccount.Text = "clerk";
 				form.TxtUserName.Text = "店員";
 				form.TxtPassword.Text = "pw";
@@ -168,7 +168,7 @@ namespace TalviVex.Tests
 			Dialogs(() => Call(main, "btnEditUser_Click", null, EventArgs.Empty), f =>
 			{
 				AddUsers form = (AddUsers)f;
-				Assert.True(form.FYJ);
+				Assert.True(form.isEdit);
 				Assert.Equal("clerk", form.TxtAccount.Text);
 				Assert.False(form.TxtAccount.Enabled);
 				Assert.Equal("店員", form.TxtUserName.Text);
