@@ -369,19 +369,19 @@ namespace TalviVex
 				this.myDA.Fill(dsSales,"Sales");
 
 				//数据表
-				DataTable dtCommand = new DataTable("Sales");
-				dtCommand.Columns.Add("BarCode",typeof(string));
-				dtCommand.Columns.Add("SalesCode",typeof(string));
-				dtCommand.Columns.Add("MerchandiseName",typeof(string));
-				dtCommand.Columns.Add("InNum",typeof(System.Int32));
-				dtCommand.Columns.Add("OutPrice",typeof(double));
-				dtCommand.Columns.Add("AllSum",typeof(double));
-				dtCommand.Columns.Add("GP",typeof(double));
-				dtCommand.Columns.Add("InDate",typeof(DateTime));
+				DataTable dtSales = new DataTable("Sales");
+				dtSales.Columns.Add("BarCode",typeof(string));
+				dtSales.Columns.Add("SalesCode",typeof(string));
+				dtSales.Columns.Add("MerchandiseName",typeof(string));
+				dtSales.Columns.Add("InNum",typeof(System.Int32));
+				dtSales.Columns.Add("OutPrice",typeof(double));
+				dtSales.Columns.Add("AllSum",typeof(double));
+				dtSales.Columns.Add("GP",typeof(double));
+				dtSales.Columns.Add("InDate",typeof(DateTime));
 
 				//设置当前数据表结构。
 				ds = new DataSet();
-				ds.Tables.Add(dtCommand);
+				ds.Tables.Add(dtSales);
 
 				int Num1=0;
 				double Sum1=0;
@@ -393,7 +393,7 @@ namespace TalviVex
 				// throw a FormatException, which the OleDb catch does not handle.
 				for(int i=0;i<dsSales.Tables[0].Rows.Count;i++)
 				{
-					DataRow ddr = dtCommand.NewRow();
+					DataRow ddr = dtSales.NewRow();
 					ddr["BarCode"]=dsSales.Tables[0].Rows[i]["BarCode"].ToString();
 					ddr["MerchandiseName"]=dsSales.Tables[0].Rows[i]["MerchandiseName"].ToString();
 					ddr["InNum"]=dsSales.Tables[0].Rows[i]["InNum"].ToString();
@@ -401,7 +401,7 @@ namespace TalviVex
 					ddr["AllSum"]=dsSales.Tables[0].Rows[i]["AllSum"].ToString();
 					ddr["GP"]=dsSales.Tables[0].Rows[i]["GP"].ToString();
 					ddr["InDate"]=dsSales.Tables[0].Rows[i]["InDate"].ToString();
-					dtCommand.Rows.Add(ddr);
+					dtSales.Rows.Add(ddr);
 					Num1=Num1+int.Parse(dsSales.Tables[0].Rows[i]["InNum"].ToString());
 					Sum1=Sum1+double.Parse(dsSales.Tables[0].Rows[i]["AllSum"].ToString());
 					GP=GP+double.Parse(dsSales.Tables[0].Rows[i]["GP"].ToString());

@@ -1213,9 +1213,8 @@ namespace TalviVex {
 		{
 			if(DGSales.VisibleRowCount>0 &&DGSales.DataSource!=null)
 			{
-				string BarCode = this.DGSales[this.DGSales.CurrentCell.RowNumber,0].ToString();
-				string mername = this.DGSales[DGSales.CurrentCell.RowNumber,1].ToString();
-				objDialogResult = MessageBox.Show("貨物名稱："+BarCode+
+				string mername = this.DGSales[this.DGSales.CurrentCell.RowNumber,0].ToString();
+				objDialogResult = MessageBox.Show("貨物名稱："+mername+
 					"\n您確定要刪除當前記錄嗎？","確認",MessageBoxButtons.YesNo,MessageBoxIcon.Question);
 				if (objDialogResult == DialogResult.Yes)
 				{	
@@ -2014,7 +2013,7 @@ namespace TalviVex {
 						myCommand = new OleDbCommand(strsql,myConnection);
 						myCommand.Parameters.Add(new OleDbParameter("@Account",txtVip.Text));
 						myReader = myCommand.ExecuteReader();
-						bool falg = true;
+						bool flag = true;
 						if(myReader.Read())
 						{
 							if(myReader["State"].ToString()=="1")
@@ -2023,7 +2022,7 @@ namespace TalviVex {
 								ZK = 1;
 								TxtZK.Text = ZK.ToString();
 								txtVip.ForeColor = System.Drawing.Color.Black;
-								falg = false;
+								flag = false;
 								MessageBox.Show("該VIP會員已停用！");
 								txtVip.SelectAll();
 								txtVip.Focus();
@@ -2042,13 +2041,13 @@ namespace TalviVex {
 							ZK = 1;
 							TxtZK.Text = ZK.ToString();
 							txtVip.ForeColor = System.Drawing.Color.Black;
-							falg = false;
+							flag = false;
 							MessageBox.Show("該VIP會員不存在！");
 							txtVip.SelectAll();
 							txtVip.Focus();
 						}
 						Viping();
-						if(falg)
+						if(flag)
 							txtGivePrice.Focus();
 					}
 					catch(OleDbException err)
@@ -2110,11 +2109,11 @@ namespace TalviVex {
 			}
 			// Records that a grid cell was edited and which row it was in, so DGSales_Leave can
 			// return to that row before applying the new quantity.
-			this.btCL = true;
-			this.CRI = this.DGSales.CurrentRowIndex;
+			this.cellEdited = true;
+			this.editedRow = this.DGSales.CurrentRowIndex;
 		}
-		bool btCL=false;
-		int CRI=-1;
+		bool cellEdited=false;
+		int editedRow=-1;
 		/// <summary>
 		/// Restores the edited row as the current row before UpdateNum reads it, because leaving
 		/// the grid may have moved the current row.
@@ -2122,17 +2121,17 @@ namespace TalviVex {
 		private void DGSales_Leave(object sender, System.EventArgs e)
 		{
 			int i=this.DGSales.CurrentRowIndex;
-			if(this.btCL)
+			if(this.cellEdited)
 			{
 				if(i>0)
 				{
 					i=i-1;
-					this.btCL=false;
+					this.cellEdited=false;
 				}
-				if(this.CRI!=-1)
+				if(this.editedRow!=-1)
 				{
-					i = this.CRI;
-					this.CRI=-1;
+					i = this.editedRow;
+					this.editedRow=-1;
 				}
 			}
 			// An empty grid has no row to return to (Mono throws where .NET ignores it).
