@@ -4,7 +4,6 @@ namespace TalviVex
 	using System.Drawing;
 	using System.Windows.Forms;
 	using System.ComponentModel;
-	using System.Data.Common;
 	using System.Security.Cryptography;
 	using System.Management;
 	using System.Data;
@@ -64,7 +63,6 @@ public class AddPurchase : Form
 		base.Dispose(disposing);
 	}
 
-	// Methods
 	public AddPurchase()
 	{
 		this.InitializeComponent();
@@ -605,7 +603,7 @@ public class AddPurchase : Form
 				this.myDA = new OleDbDataAdapter(cmdstr, this.myConnection);
 				this.myDA.SelectCommand.Parameters.AddWithValue("@BarCode", this.Merchandise_BarCode ?? "");
 				this.ds = new DataSet();
-				((DbDataAdapter)this.myDA).Fill(this.ds, "Purchase");
+				this.myDA.Fill(this.ds, "Purchase");
 				this.DGPurchase.SetDataBinding(this.ds, "Purchase");
 			}
 			catch (OleDbException alterr)

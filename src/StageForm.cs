@@ -1955,31 +1955,31 @@ namespace TalviVex {
 			double dgval = double.Parse(DGSales.Width.ToString());
 			double val = dgval*0.2;
 			val = System.Math.Round(val,0);
-			((DataGridTextBoxColumn)DGSales.TableStyles[0].GridColumnStyles[0]).Width=int.Parse(val.ToString());
+			DGSales.TableStyles[0].GridColumnStyles[0].Width=int.Parse(val.ToString());
 			val = dgval*0.295;
 			val = System.Math.Round(val,0);
-			((DataGridTextBoxColumn)DGSales.TableStyles[0].GridColumnStyles[1]).Width=int.Parse(val.ToString());
+			DGSales.TableStyles[0].GridColumnStyles[1].Width=int.Parse(val.ToString());
 			val = dgval*0.15;
 			val = System.Math.Round(val,0);
-			((DataGridTextBoxColumn)DGSales.TableStyles[0].GridColumnStyles[2]).Width=int.Parse(val.ToString());
-			((DataGridTextBoxColumn)DGSales.TableStyles[0].GridColumnStyles[3]).Width=int.Parse(val.ToString());
-			((DataGridTextBoxColumn)DGSales.TableStyles[0].GridColumnStyles[4]).Width=int.Parse(val.ToString());
+			DGSales.TableStyles[0].GridColumnStyles[2].Width=int.Parse(val.ToString());
+			DGSales.TableStyles[0].GridColumnStyles[3].Width=int.Parse(val.ToString());
+			DGSales.TableStyles[0].GridColumnStyles[4].Width=int.Parse(val.ToString());
 
 			dgval = double.Parse(DGSales.Width.ToString());
 			val = dgval*0.55;
 			val = System.Math.Round(val,0);
-			((DataGridTextBoxColumn)DGSales.TableStyles[1].GridColumnStyles[0]).Width=int.Parse(val.ToString());
+			DGSales.TableStyles[1].GridColumnStyles[0].Width=int.Parse(val.ToString());
 			val = dgval*0.1;
 			val = System.Math.Round(val,0);
-			((DataGridTextBoxColumn)DGSales.TableStyles[1].GridColumnStyles[1]).Width=int.Parse(val.ToString());
-			((DataGridTextBoxColumn)DGSales.TableStyles[1].GridColumnStyles[2]).Width=int.Parse(val.ToString());
-			((DataGridTextBoxColumn)DGSales.TableStyles[1].GridColumnStyles[3]).Width=int.Parse(val.ToString());
-			((DataGridTextBoxColumn)DGSales.TableStyles[1].GridColumnStyles[4]).Width=int.Parse(val.ToString());
+			DGSales.TableStyles[1].GridColumnStyles[1].Width=int.Parse(val.ToString());
+			DGSales.TableStyles[1].GridColumnStyles[2].Width=int.Parse(val.ToString());
+			DGSales.TableStyles[1].GridColumnStyles[3].Width=int.Parse(val.ToString());
+			DGSales.TableStyles[1].GridColumnStyles[4].Width=int.Parse(val.ToString());
 
 			dgval = double.Parse(DGDD.Width.ToString());
 			val = dgval*0.95;
 			val = System.Math.Round(val,0);
-			((DataGridTextBoxColumn)DGDD.TableStyles[0].GridColumnStyles[0]).Width=int.Parse(val.ToString());
+			DGDD.TableStyles[0].GridColumnStyles[0].Width=int.Parse(val.ToString());
 		}
 
 		/// <summary>
