@@ -28,13 +28,13 @@ public class SelectForm : System.Windows.Forms.Form
 	public SelectForm()
 	{
 		//
-		// Necesario para admitir el Diseñador de Windows Forms
+		// Windows 窗体设计器支持所必需的
 		//
 		InitializeComponent();
 	}
 
 	/// <summary>
-	/// Limpiar los recursos que se estén utilizando.
+	/// 清理所有正在使用的资源。
 	/// </summary>
 	protected override void Dispose( bool disposing )
 	{
@@ -48,10 +48,10 @@ public class SelectForm : System.Windows.Forms.Form
 		base.Dispose( disposing );
 	}
 
-	#region Código generado por el Diseñador de Windows Forms
+	#region Windows 窗体设计器生成的代码
 	/// <summary>
-	/// Método necesario para admitir el Diseñador. No se puede modificar
-	/// el contenido de este método con el editor de código.
+	/// 设计器支持所需的方法 - 不要使用代码编辑器修改
+	/// 此方法的内容。
 	/// </summary>
 	private void InitializeComponent()
 	{
